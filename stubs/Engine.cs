@@ -81,10 +81,10 @@ namespace UnityEngine
         }
 
         // Sends a message to a behaviour, found by name, private or public; an exception is logged, as Unity does.
-        public static bool Send(Component b, string name, params object[] args)
+        public static void Send(Component b, string name, params object[] args)
         {
             MethodInfo m = Message(b.GetType(), name);
-            if (m == null) return false;
+            if (m == null) return;
             try
             {
                 m.Invoke(b, m.GetParameters().Length == 0 ? null : args);
@@ -93,7 +93,6 @@ namespace UnityEngine
             {
                 Debug.Log(e.InnerException);
             }
-            return true;
         }
 
         internal static MethodInfo Message(Type t, string name)

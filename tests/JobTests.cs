@@ -457,13 +457,11 @@ public class JobTests
         Do("wait 0.5");
         Assert.Equal(1, Count("sound: magnetSound"));
         Assert.Equal(155 - 360, magnet.position.z);
-        GameObject icon = MagnetControllerIcon();
+        GameObject icon = magnet.GetComponent<MagnetController>().image;
         Assert.True(icon.activeSelf);
         Do("wait 2.6");
         Assert.False(icon.activeSelf);
     }
-
-    static GameObject MagnetControllerIcon() => UnityEngine.Object.FindObjectOfType<MagnetController>().image;
 
     [Fact]
     public void The_path_generator_lays_a_chain_adds_a_piece_per_trigger_drops_the_oldest_and_resets()
