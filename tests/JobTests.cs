@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -112,6 +113,12 @@ public class JobTests
         Do("wait 0.5");
         Assert.True(coin.activeSelf);
         Assert.Equal(110, coin.transform.localPosition.z);
+        Player.transform.position = new Vector3(0, 0.5f, 109);
+        Do("wait 0.1");
+        Player.transform.position = new Vector3(0, 0.5f, 129);
+        Do("wait 1");
+        Assert.False(Player.activeSelf);
+        Assert.True(coin.activeSelf);
     }
 
     [Fact]
@@ -195,7 +202,7 @@ public class JobTests
     public void Revive_with_two_gems_costs_them_and_runs_on_with_the_runs_score()
     {
         StatsManager._gems = 3;
-        Do("_GameManager.PlayGame", "wait 3", "_GameManager.Revive", "wait 0.5");
+        Do("_GameManager.PlayGame", "wait 6", "_GameManager.Revive", "wait 0.5");
         Assert.Equal(1, PlayerPrefs.GetInt(StatsManager.gems));
         Assert.True(Player.activeSelf);
         Assert.True(Game._Gameplay.activeSelf);
@@ -203,6 +210,8 @@ public class JobTests
         Assert.InRange(Z, 104, 106);
         Assert.Equal(2, Score.coin);
         Assert.InRange(Score.distance, 33, 36);
+        Do("wait 6");
+        Assert.True(Game._Revive.activeSelf);
     }
 
     [Fact]
@@ -358,6 +367,7 @@ public class JobTests
         Assert.Equal((false, true, false, true), (sound.soundOn.activeSelf, sound.soundOff.activeSelf, sound.musicOn.activeSelf, sound.musicOff.activeSelf));
         Do("_GameManager.PlayGame", "wait 1", "swipe up");
         Assert.Equal(1, Score.coin);
+        Assert.False(Music.isPlaying);
         Assert.Equal(0, Count("sound: coinSound"));
         Assert.Equal(0, Count("sound: jumpSound"));
         Do("SoundManager.SoundToggle", "SoundManager.MusicToggle", "wait 1", "swipe up");
@@ -475,5 +485,8 @@ public class JobTests
         Assert.Equal(new float[] { 150, 200, 250, 300 }, Ends());
         Do("PathGeneration.ResetPath");
         Assert.Equal(new float[] { 100, 150, 200, 250 }, Ends());
+        var generator = chain.GetComponent<PathGeneration>();
+        generator.straightPath = generator.leftTurn = generator.rightTurn = new[] { generator.straightPath[0] };
+        Assert.True(Task.Run(() => Do("PathGeneration.ResetPath")).Wait(2000));
     }
 }

@@ -76,7 +76,7 @@ public class PathGeneration : MonoBehaviour
     int RandomStraightPath()
     {
         int randomIndex = lastPrefabIndex;
-        while (randomIndex == lastPrefabIndex)
+        while (randomIndex == lastPrefabIndex && straightPath.Length > 1)
         {
             lastPrefabIndex = Random.Range(0, straightPath.Length);
         }
@@ -85,7 +85,7 @@ public class PathGeneration : MonoBehaviour
     int RandonLeftPath()
     {
         int randomIndex = lastPrefabIndex;
-        while (randomIndex == lastPrefabIndex)
+        while (randomIndex == lastPrefabIndex && leftTurn.Length > 1)
         {
             lastPrefabIndex = Random.Range(0, leftTurn.Length);
         }
@@ -94,7 +94,7 @@ public class PathGeneration : MonoBehaviour
     int RandomRightPath()
     {
         int randomIndex = lastPrefabIndex;
-        while (randomIndex == lastPrefabIndex)
+        while (randomIndex == lastPrefabIndex && rightTurn.Length > 1)
         {
             lastPrefabIndex = Random.Range(0, rightTurn.Length);
         }

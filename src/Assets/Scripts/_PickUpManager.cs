@@ -38,7 +38,7 @@ public class _PickUpManager : MonoBehaviour
                 SoundManager.instance.PlayCoinSound();
             }
             other.gameObject.SetActive(false);
-            StartCoroutine(Enable(other.gameObject));
+            _GameManager.Instance.StartCoroutine(Enable(other.gameObject));
         }
         else if (other.gameObject.CompareTag(obstacleTag) || other.gameObject.CompareTag(obstacleTag2))
         {
@@ -57,7 +57,7 @@ public class _PickUpManager : MonoBehaviour
         {
             follow.GetComponentInParent<BoxCollider>().enabled = true;
             other.gameObject.SetActive(false);
-            StartCoroutine(ResetMagnet(8));
+            _GameManager.Instance.StartCoroutine(ResetMagnet(8));
         }
         else if (other.gameObject.CompareTag(doubleCoinTag))
         {
@@ -65,7 +65,7 @@ public class _PickUpManager : MonoBehaviour
             {
                 print("Double Coin Pick Up");
                 _DoubleCoin = true;
-                StartCoroutine(ResetPickUpTime(10));
+                _GameManager.Instance.StartCoroutine(ResetPickUpTime(10));
                 
             }
             other.gameObject.SetActive(false);

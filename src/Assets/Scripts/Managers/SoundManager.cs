@@ -154,7 +154,7 @@ public class SoundManager : MonoBehaviour
     {
         music.clip = gameplayMusic;
         music.loop = true;
-        music.enabled = true;
+        music.enabled = musicToggle;
         music.Play();
     }
 
@@ -162,7 +162,7 @@ public class SoundManager : MonoBehaviour
     {
         music.clip = mainMenuMusic;
         music.loop = false;
-        music.enabled = true;
+        music.enabled = musicToggle;
         music.Play();
     }
 }

@@ -305,6 +305,7 @@ public class _GameManager : MonoBehaviour
 
         if (StatsManager._gems >= 2)
         {
+            timer.fillAmount = 0;
             _Revive.SetActive(false);
             _Gameplay.SetActive(true);
             _PauseMenu.SetActive(false);
