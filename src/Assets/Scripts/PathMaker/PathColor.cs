@@ -31,7 +31,7 @@ public class PathColor : MonoBehaviour
             if (startBlue)
             {
                 blue += 1;
-                temp = new Color(red / (float)255, green / (float)255, blue / (float)255);
+                temp = new Color(red / 255, green / 255, blue / 255);
                 Lit.color = temp;
                 if (blue == 170)
                 {
@@ -42,7 +42,7 @@ public class PathColor : MonoBehaviour
             else if (endRed)
             {
                 red -= 1;
-                temp = new Color(red / (float)255, green / (float)255, blue / (float)255);
+                temp = new Color(red / 255, green / 255, blue / 255);
                 Lit.color = temp;
                 if (red == 0)
                 {
@@ -53,7 +53,7 @@ public class PathColor : MonoBehaviour
             else if (startGreen)
             {
                 green += 1;
-                temp = new Color(red / (float)255, green / (float)255, blue / (float)255);
+                temp = new Color(red / 255, green / 255, blue / 255);
                 Lit.color = temp;
                 if (green == 170)
                 {
@@ -64,7 +64,7 @@ public class PathColor : MonoBehaviour
             else if (endBlue)
             {
                 blue -= 1;
-                temp = new Color(red / (float)255, green / (float)255, blue / (float)255);
+                temp = new Color(red / 255, green / 255, blue / 255);
                 Lit.color = temp;
                 if (blue == 0)
                 {
@@ -75,7 +75,7 @@ public class PathColor : MonoBehaviour
             else if (startRed)
             {
                 red += 1;
-                temp = new Color(red / (float)255, green / (float)255, blue / (float)255);
+                temp = new Color(red / 255, green / 255, blue / 255);
                 Lit.color = temp;
                 if (red == 170)
                 {
@@ -87,7 +87,7 @@ public class PathColor : MonoBehaviour
             else if (endGreen)
             {
                 green -= 1;
-                temp = new Color(red / (float)255, green / (float)255, blue / (float)255);
+                temp = new Color(red / 255, green / 255, blue / 255);
                 Lit.color = temp;
                 if (green == 0)
                 {
