@@ -32,7 +32,7 @@ public class PathGeneration : MonoBehaviour
         }
         else if (i >= 50 && i <= 75)
         {
-            path = Instantiate(leftTurn[RandonLeftPath()]);
+            path = Instantiate(leftTurn[RandomLeftPath()]);
         }
         else if (i >= 76 && i <= 100)
         {
@@ -82,7 +82,7 @@ public class PathGeneration : MonoBehaviour
         }
         return lastPrefabIndex;
     }
-    int RandonLeftPath()
+    int RandomLeftPath()
     {
         int randomIndex = lastPrefabIndex;
         while (randomIndex == lastPrefabIndex && leftTurn.Length > 1)
